@@ -1,0 +1,9 @@
+public enum TombTypes
+{
+    Man,
+    Woman,
+    Kid,
+    Dog,
+    Cat,
+    None
+}
