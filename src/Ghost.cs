@@ -140,9 +140,8 @@ public class Ghost : MonoBehaviour
             return;
         }
 
-        // Speed grows with distance. A player twice as far away makes the ghost flee twice as
-        // fast.
-        Vector3 Vel = (transform.position - ClosestPlayer.transform.position) * RunSpeed;
+        // Flees at RunSpeed, however far away the player is.
+        Vector3 Vel = (transform.position - ClosestPlayer.transform.position).normalized * RunSpeed;
         Vel.y = 0;
         // randomize direction
         Vel = new Vector3(Vel.x * UnityEngine.Random.Range(0.7f, 1.3f), 0, Vel.z * UnityEngine.Random.Range(0.7f, 1.3f));

@@ -26,9 +26,9 @@ public class LogicManager : MonoBehaviour
         List<GameObject> TempSpawnList = new List<GameObject>();
         for (int i = 0; i < SpawnPoints.Length; i++)
         {
-            // A random insert index shuffles the list. The int Range excludes Count, so 0 is the
-            // only choice while the list is empty.
-            int InsertPos = UnityEngine.Random.Range(0, TempSpawnList.Count);
+            // A random insert index shuffles the list. The int Range excludes its max, so Count + 1
+            // lets a point go last.
+            int InsertPos = UnityEngine.Random.Range(0, TempSpawnList.Count + 1);
             TempSpawnList.Insert(InsertPos, SpawnPoints[i]);
         }
 

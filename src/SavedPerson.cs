@@ -20,12 +20,11 @@ public class SavedPerson : MonoBehaviour
         // Scales the parent, so the sway below pivots around the same object.
         Grafx.transform.parent.localScale *= Globals.Sizes[(int)Type];
 
-        // Starts tilted by -SwayAmount and tweens to +SwayAmount. Loops restart rather than yoyo,
-        // so it snaps back each cycle.
+        // Starts tilted by -SwayAmount and sways to +SwayAmount and back.
         Grafx.transform.parent.Rotate(0, 0, SwayAmount*-1);
         Vector3 endRotation = Grafx.transform.parent.eulerAngles;
         endRotation.z = SwayAmount;
-        Grafx.transform.parent.DOLocalRotate(endRotation, SwayTime).SetEase(Ease.InOutSine).SetLoops(-1);
+        Grafx.transform.parent.DOLocalRotate(endRotation, SwayTime).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
     }
 
     // Update is called once per frame

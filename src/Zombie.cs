@@ -145,17 +145,15 @@ public class Zombie : MonoBehaviour
         Vector3 dir = hopDir.normalized;
         float randAngle = 0.2f;
         Vector3 randomizedDir = dir+ (Vector3.forward*Random.Range(-1f*randAngle,randAngle) + Vector3.back * Random.Range(-1f * randAngle, randAngle));
-        // The hop follows the plain direction to the player; only the floor direction is used, so
-        // the hop stays level.
-        RB.velocity = hopDir.normalized * HopStrength;
+        // The hop follows the randomized floor direction, so the hop stays level.
+        RB.velocity = randomizedDir.normalized * HopStrength;
         pivot.transform.DOLocalMoveY(5f, 0.5f);
         EventRouter.Publish(Globals.Events.PlaySoundEffect, new object[] { SoundEffects.ZombieJump, this.transform.position, 1f, VoicePitch });
         yield return new WaitForSeconds(0.25f);
         pivot.transform.DOScale(Vector3.one*ScaleMultiplier, HopDelay*0.25f);
         yield return new WaitForSeconds(0.25f);
-        // The pivot goes up 5 and then down 3 local units, so each hop leaves the graphic 2 units
-        // higher than before it.
-        pivot.transform.DOLocalMoveY(-3f, 0.5f);
+        // The pivot goes up 5 and then back down to its resting height of 0.
+        pivot.transform.DOLocalMoveY(0f, 0.5f);
         yield return new WaitForSeconds(0.5f);
         // Keeps 20% of the hop speed after landing, then waits HopDelay before another hop may
         // start.
