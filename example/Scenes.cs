@@ -221,12 +221,13 @@ public static class Scenes
         logic.TombPrefab = Engine.Prefab(Tombstone(0, 0, 0, TombTypes.Man));
         logic.GhostPrefab = Engine.Prefab(Ghost(0, 0, 0, TombTypes.Man));
         logic.ZombiePrefab = Engine.Prefab(Zombie(0, 0, 0, TombTypes.Man, global::Zombie.ZombieChaseStyles.BasicAcceleration, savedPerson));
-        logic.SpawnPoints = Enumerable.Range(0, 15).Select(i => Obj("SpawnPoint", -12 + 6 * (i % 5), 0, 6 + 6 * (i / 5))).ToArray();
+        logic.SpawnPoints = Enumerable.Range(0, 15).Select(i => Obj("SpawnPoint", -12 + 6 * (i % 5), 0, 10 + 6 * (i / 5))).ToArray();
 
-        // The house, far from the graveyard, with the tutorial set of kind None
+        // The house, a short walk in +z from the player and far from the graveyard, with the
+        // tutorial set of kind None
         GameObject houseCam = Obj("HouseCam", 100, 5, 0, active: false);
         houseCam.AddComponent<Camera>();
-        GameObject entrance = Obj("Entrance", 0, 0, -3);
+        GameObject entrance = Obj("Entrance", 0, 0, -7);
         entrance.tag = "Entrance";
         var door = entrance.AddComponent<SphereCollider>();
         door.radius = 1f;
@@ -236,7 +237,7 @@ public static class Scenes
         Ghost(101, 0.5f, 8, TombTypes.None);
         Zombie(100, 0, 12, TombTypes.None, global::Zombie.ZombieChaseStyles.Hop, savedPerson);
 
-        GameObject playerObj = Obj("Player");
+        GameObject playerObj = Obj("Player", 0, 0, -10);
         playerObj.tag = "Player";
         playerObj.AddComponent<Rigidbody>();
         playerObj.AddComponent<SphereCollider>();
