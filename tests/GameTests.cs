@@ -47,6 +47,13 @@ public class GameTests
     static Zombie ZombieOf(TombTypes kind) => All<Zombie>().First(z => z.Type == kind);
     static void Teleport(Vector3 position) => Player.transform.position = position;
 
+    /// <summary>Switches the doom counter on, as leaving the house does.</summary>
+    static DoomCounter Doom()
+    {
+        Player.DoomCounter.SetActive(true);
+        return Player.DoomCounter.GetComponent<DoomCounter>();
+    }
+
     static void PickUp(Tombstone tomb)
     {
         Teleport(tomb.transform.position);
@@ -258,8 +265,7 @@ public class GameTests
     {
         Load("MainGame");
         PlayerStuff player = Player;
-        DoomCounter doom = player.DoomCounter.GetComponent<DoomCounter>();
-        player.DoomCounter.SetActive(true);
+        DoomCounter doom = Doom();
         Engine.Run(Engine.Step);
         float Left() => doom.Minutes * 60 + doom.Seconds + doom.Milliseconds / 100;
         float before = Left();
@@ -285,10 +291,9 @@ public class GameTests
     public void BelowZeroTheBadEndingPlaysAndTheTitleReturns()
     {
         Load("MainGame");
-        DoomCounter doom = Player.DoomCounter.GetComponent<DoomCounter>();
+        DoomCounter doom = Doom();
         doom.Minutes = 0;
         doom.Seconds = 1;
-        Player.DoomCounter.SetActive(true);
         Engine.Run(0.5f);
         Assert.StartsWith("0 : 00 : ", doom.Txt.text);
         Engine.Run(0.6f);
@@ -310,8 +315,7 @@ public class GameTests
     public void WithEveryZombieSavedTheTrueEndingPlaysAndQuits()
     {
         Load("MainGame");
-        GameObject counter = Player.DoomCounter;
-        counter.SetActive(true);
+        GameObject counter = Doom().gameObject;
         foreach (TombTypes kind in Enum.GetValues(typeof(TombTypes))) SaveZombie(kind);
         Engine.Run(1.1f);
         Assert.False(counter.activeSelf);
@@ -424,10 +428,9 @@ public class GameTests
     public void TheDoomCounterBorrowsIntoMinutesAndKeepsTwoDigitFields()
     {
         Load("MainGame");
-        DoomCounter doom = Player.DoomCounter.GetComponent<DoomCounter>();
+        DoomCounter doom = Doom();
         doom.Minutes = 1;
         doom.Milliseconds = 1;
-        Player.DoomCounter.SetActive(true);
         Engine.Run(Engine.Step);
         Assert.Equal("0 : 59 : 99", doom.Txt.text);
         doom.Seconds = 5;
