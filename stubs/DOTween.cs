@@ -16,7 +16,6 @@ namespace DG.Tweening
     public class Tweener
     {
         internal UnityEngine.Object Target;
-        internal Func<V4> Get;
         internal Action<V4> Set;
         internal V4 StartValue, EndValue;
         internal float Duration, Elapsed, Shake;
@@ -102,7 +101,7 @@ namespace DG.Tweening
 
         internal static Tweener To(UnityEngine.Object target, Func<V4> get, Action<V4> set, V4 endValue, float duration)
         {
-            var t = new Tweener { Target = target, Get = get, Set = set, StartValue = get(), EndValue = endValue, Duration = duration };
+            var t = new Tweener { Target = target, Set = set, StartValue = get(), EndValue = endValue, Duration = duration };
             Tweens.Add(t);
             return t;
         }
