@@ -33,10 +33,10 @@ public class DamageText : MonoBehaviour
         WobbleAngle += Time.deltaTime * WobbleSpeed;
 
         // Alpha falls linearly from the starting alpha to zero: at half the lifetime left, alpha
-        // is 0.5.
+        // is half the starting alpha.
         float Percentage = DisappearTime / StartingTime;
         Color newColor = StartingColor;
-        newColor.a = Percentage;
+        newColor.a = StartingColor.a * Percentage;
 
         Txt.color = newColor;
     }

@@ -317,6 +317,11 @@ public class PlayerStuff : MonoBehaviour
         Collider[] Hits = Physics.OverlapSphere(pos, AttackRadius);
         foreach (Collider col in Hits)
         {
+            // A saved zombie takes the tombstone, so the rest of the swing hits nothing
+            if (!HeldTombstone)
+            {
+                break;
+            }
             if (col.tag == "Ghost")
             {
                 // Check for element
@@ -367,11 +372,14 @@ public class PlayerStuff : MonoBehaviour
 
     void CatchSaveZombie(EventRouter.Event evt)
     {
-        // Drop stone and destroy it
-        DOTween.Kill(HeldTombstone.transform);
-        // Killing tweens first stops the swing's OnComplete callbacks from reaching a destroyed
-        // tombstone. IsAttacking is reset because AttackEnd will not run.
-        Destroy(HeldTombstone);
+        // Drop stone and destroy it, if this player holds one
+        if (HeldTombstone)
+        {
+            DOTween.Kill(HeldTombstone.transform);
+            // Killing tweens first stops the swing's OnComplete callbacks from reaching a destroyed
+            // tombstone. IsAttacking is reset because AttackEnd will not run.
+            Destroy(HeldTombstone);
+        }
         HeldTombstone = null;
         IsAttacking = false;
 

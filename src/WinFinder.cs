@@ -31,9 +31,10 @@ public class WinFinder : MonoBehaviour
         if (zombies.Length == 0)
         {
             EventRouter.Publish(Globals.Events.PlayerWon);
-            // The check keeps running during the 3-second delay, so PlayerWon can be published and
-            // the load queued more than once.
+            // Checking stops here, so PlayerWon is published and the load queued once; the
+            // Invoke still runs on the disabled script.
             Invoke("LoadWinScene", 3f);
+            enabled = false;
         }
     }
     void LoadWinScene()

@@ -155,6 +155,9 @@ public class GameTests
     {
         Load("MainGame");
         PlayerStuff player = Player;
+        // A second player with empty hands hears of the save too
+        var second = UnityEngine.Object.Instantiate(player.gameObject, FarAway, Quaternion.identity).GetComponent<PlayerStuff>();
+        second.PlayerID = 1;
         GameObject cam = All<HouseEntrance>()[0].ConnectedHouseCam;
         AudioSource music = player.MusicObj.GetComponent<AudioSource>();
         AudioLowPassFilter filter = player.MusicObj.GetComponent<AudioLowPassFilter>();
@@ -241,12 +244,20 @@ public class GameTests
         KnockedBack();
 
         Press("Drop");
-        SaveZombie(TombTypes.Kid);
+        PickUp(Tomb(TombTypes.Kid));
+        SwingAt(GhostOf(TombTypes.Kid).transform.position);
+        Teleport(FarAway);
+        Engine.Run(1.1f);
+        // A zombie found after the saved one in the same swing meets no tombstone
+        Zombie other = ZombieOf(TombTypes.Cat);
+        other.transform.position = zombie.transform.position;
+        SwingAt(zombie.transform.position);
         Engine.Run(Engine.Step);
         Assert.True(zombie == null);
         SavedPerson person = All<SavedPerson>().Single();
         Assert.Equal(TombTypes.Kid, person.Type);
         Assert.DoesNotContain(All<Tombstone>(), t => t.Type == TombTypes.Kid);
+        Assert.True(other != null);
         // It sways to either side and back, never snapping
         float last = 0, most = 0, least = 0, jump = 0;
         for (int i = 0; i < 150; i++)
@@ -316,10 +327,13 @@ public class GameTests
     {
         Load("MainGame");
         GameObject counter = Doom().gameObject;
+        int wins = 0;
+        EventRouter.Subscribe(Globals.Events.PlayerWon, evt => wins++);
         foreach (TombTypes kind in Enum.GetValues(typeof(TombTypes))) SaveZombie(kind);
         Engine.Run(1.1f);
         Assert.False(counter.activeSelf);
         Engine.Run(3f);
+        Assert.Equal(1, wins);
         Ending ending = All<Ending>().Single();
         Engine.Run(0.6f);
         NextLines(ending.Txt, "no closer");
