@@ -68,12 +68,18 @@ public class GameTests
         Engine.Run(0.14f);
     }
 
-    static void SaveZombie(TombTypes kind)
+    /// <summary>Picks up the kind's tombstone and captures its ghost, until the tombstone glows.</summary>
+    static void Charge(TombTypes kind)
     {
         PickUp(Tomb(kind));
         SwingAt(GhostOf(kind).transform.position);
         Teleport(FarAway);
         Engine.Run(1.1f);
+    }
+
+    static void SaveZombie(TombTypes kind)
+    {
+        Charge(kind);
         SwingAt(ZombieOf(kind).transform.position);
     }
 
@@ -244,10 +250,7 @@ public class GameTests
         KnockedBack();
 
         Press("Drop");
-        PickUp(Tomb(TombTypes.Kid));
-        SwingAt(GhostOf(TombTypes.Kid).transform.position);
-        Teleport(FarAway);
-        Engine.Run(1.1f);
+        Charge(TombTypes.Kid);
         // A zombie found after the saved one in the same swing meets no tombstone
         Zombie other = ZombieOf(TombTypes.Cat);
         other.transform.position = zombie.transform.position;
