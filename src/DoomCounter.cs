@@ -13,8 +13,8 @@ public class DoomCounter : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        EventRouter.Subscribe((System.Enum)Globals.Events.PlayerHurt, CatchPlayerHurt);
-        EventRouter.Subscribe((System.Enum)Globals.Events.PlayerWon, CatchPlayerWon);
+        EventRouter.Subscribe(Globals.Events.PlayerHurt, CatchPlayerHurt);
+        EventRouter.Subscribe(Globals.Events.PlayerWon, CatchPlayerWon);
     }
 
     // Update is called once per frame

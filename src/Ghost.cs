@@ -99,7 +99,7 @@ public class Ghost : MonoBehaviour
                 // not on every step.
                 if (ChaseCounter <= 0)
                 {
-                    EventRouter.Publish((System.Enum)Globals.Events.PlaySoundEffect, SoundEffects.GhostRunAway, transform.position, 1f, VoicePitch);
+                    EventRouter.Publish(Globals.Events.PlaySoundEffect, SoundEffects.GhostRunAway, transform.position, 1f, VoicePitch);
                 }
                 ChaseCounter = ReturnToPosTime;
                 if (!ClosestPlayer)

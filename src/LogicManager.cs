@@ -34,7 +34,7 @@ public class LogicManager : MonoBehaviour
 
         // Each spawned type uses three points (tomb, ghost, zombie), so SpawnPoints needs three
         // per type that is not skipped.
-        for (int i = 0; i < (int)Globals.Sizes.Length; i++)
+        for (int i = 0; i < Globals.Sizes.Length; i++)
         {
             // Check if we are about to spawn "None"
             if (i == 5)

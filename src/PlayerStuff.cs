@@ -50,14 +50,14 @@ public class PlayerStuff : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        EventRouter.Subscribe((System.Enum)Globals.Events.ZombieGhostSaved, CatchSaveZombie);
+        EventRouter.Subscribe(Globals.Events.ZombieGhostSaved, CatchSaveZombie);
         RB = GetComponent<Rigidbody>();
         Player = ReInput.players.GetPlayer(PlayerID);
         OriginalGrafxScale = Grafx.transform.localScale;
         // Publish that we're using a controller once at start if using controller
         if (Player.controllers.joystickCount > 0)
         {
-            EventRouter.Publish((System.Enum)Globals.Events.PlayerIsUsingGamepad);
+            EventRouter.Publish(Globals.Events.PlayerIsUsingGamepad);
         }
     }
 
@@ -192,7 +192,7 @@ public class PlayerStuff : MonoBehaviour
                 HeldTombstone = col.GetComponent<RootRef>().Root;
                 OriginalTombstonePos = HeldTombstone.transform.position;
 
-                EventRouter.Publish((System.Enum)Globals.Events.PlaySoundEffect,
+                EventRouter.Publish(Globals.Events.PlaySoundEffect,
                     SoundEffects.PickUpTombstone, transform.position, 1f, 1f);
             }
         }
@@ -219,7 +219,7 @@ public class PlayerStuff : MonoBehaviour
         // Hits are checked only when the forward swing finishes, at the tombstone position then.
         HeldTombstone.transform.DOLocalMove(TomeRotPos, 0.1f).SetEase(Ease.InBack).OnComplete(ReturnFromAttack);
 
-        EventRouter.Publish((System.Enum)Globals.Events.PlaySoundEffect,
+        EventRouter.Publish(Globals.Events.PlaySoundEffect,
             SoundEffects.SwingTombstone, transform.position, 1f, 1f);
     }
 
@@ -265,7 +265,7 @@ public class PlayerStuff : MonoBehaviour
         HeldTombstone.transform.DOMove(DropPos, 0.5f).SetEase(Ease.InBack);
 
         // Play a sound for gravestone drop
-        EventRouter.Publish((System.Enum)Globals.Events.PlaySoundEffect,
+        EventRouter.Publish(Globals.Events.PlaySoundEffect,
             SoundEffects.DropTombstone, transform.position, 1f, 1f);
         // The landing sound is delayed to match the 0.5 s drop tween.
         Invoke("DelayedDropTombstoneSound", 0.5f);
@@ -277,7 +277,7 @@ public class PlayerStuff : MonoBehaviour
 
     void DelayedDropTombstoneSound()
     {
-        EventRouter.Publish((System.Enum)Globals.Events.PlaySoundEffect,
+        EventRouter.Publish(Globals.Events.PlaySoundEffect,
             SoundEffects.TombstoneLand, transform.position, 1f, 1f);
     }
 
@@ -339,7 +339,7 @@ public class PlayerStuff : MonoBehaviour
                 // The capture flag and glow follow after the tombstone's GlowDelay.
                 HeldTombstone.GetComponent<Tombstone>().GetGhost();
 
-                EventRouter.Publish((System.Enum)Globals.Events.PlaySoundEffect,
+                EventRouter.Publish(Globals.Events.PlaySoundEffect,
                     SoundEffects.CaptureGhost, transform.position, 1f, 1f);
             }
 
@@ -399,10 +399,10 @@ public class PlayerStuff : MonoBehaviour
             return;
         }
 
-        EventRouter.Publish((System.Enum)Globals.Events.PlaySoundEffect,
+        EventRouter.Publish(Globals.Events.PlaySoundEffect,
                     SoundEffects.TakeDamage, transform.position, 1f, 1f);
 
-        EventRouter.Publish((System.Enum)Globals.Events.PlayerHurt);
+        EventRouter.Publish(Globals.Events.PlayerHurt);
         // Input is locked for 0.25 s so PlayerMove does not overwrite the knockback velocity.
         NoControlCounter = 0.25f;
         Vector3 Dir = transform.position - enemyPos;

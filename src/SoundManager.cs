@@ -12,7 +12,7 @@ public class SoundManager : MonoBehaviour
     void Start()
     {
         Source = GetComponent<AudioSource>();
-        EventRouter.Subscribe((System.Enum)Globals.Events.PlaySoundEffect, CatchPlaySound);
+        EventRouter.Subscribe(Globals.Events.PlaySoundEffect, CatchPlaySound);
     }
 
     void CatchPlaySound(EventRouter.Event evt)
