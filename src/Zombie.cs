@@ -131,7 +131,7 @@ public class Zombie : MonoBehaviour
         // Bails out before IsHopping is set, so the next FixedUpdate simply tries again.
         if (ClosestPlayer == null) yield break;
         IsHopping = true;
-        EventRouter.Publish(Globals.Events.PlaySoundEffect, new object[] { SoundEffects.ZombieGrunt, this.transform.position, 1f, VoicePitch });
+        EventRouter.Publish(Globals.Events.PlaySoundEffect, SoundEffects.ZombieGrunt, this.transform.position, 1f, VoicePitch);
         Transform pivot = Grafx.transform.parent;
         Vector3 scale = new Vector3(1.5f, 0.66f, 1f);
         // Squash while winding up, then stretch on take-off, both relative to the scaled size from
@@ -148,7 +148,7 @@ public class Zombie : MonoBehaviour
         // The hop follows the randomized floor direction, so the hop stays level.
         RB.velocity = randomizedDir.normalized * HopStrength;
         pivot.transform.DOLocalMoveY(5f, 0.5f);
-        EventRouter.Publish(Globals.Events.PlaySoundEffect, new object[] { SoundEffects.ZombieJump, this.transform.position, 1f, VoicePitch });
+        EventRouter.Publish(Globals.Events.PlaySoundEffect, SoundEffects.ZombieJump, this.transform.position, 1f, VoicePitch);
         yield return new WaitForSeconds(0.25f);
         pivot.transform.DOScale(Vector3.one*ScaleMultiplier, HopDelay*0.25f);
         yield return new WaitForSeconds(0.25f);
@@ -179,7 +179,7 @@ public class Zombie : MonoBehaviour
         EventRouter.Publish(Globals.Events.ZombieGhostSaved);
         var obj = Instantiate(RestoredToLifePrefab,transform.position,transform.rotation);
         obj.GetComponent<SavedPerson>().Type = Type;
-        EventRouter.Publish(Globals.Events.PlaySoundEffect, new object[] { SoundEffects.RestoreLiving, this.transform.position, 1f, 1f });
+        EventRouter.Publish(Globals.Events.PlaySoundEffect, SoundEffects.RestoreLiving, this.transform.position, 1f, 1f);
         // Destroying the zombie is what WinFinder counts; once none are left the round is won.
         Destroy(this.gameObject);
     }
@@ -188,7 +188,7 @@ public class Zombie : MonoBehaviour
         Vector3 PushDir = transform.position - from;
         Vector3 PushForce = PushDir.normalized * SmackStrength;
         RB.velocity += PushForce;
-        EventRouter.Publish(Globals.Events.PlaySoundEffect, new object[] { SoundEffects.HitZombie, this.transform.position, 1f, 1f });
+        EventRouter.Publish(Globals.Events.PlaySoundEffect, SoundEffects.HitZombie, this.transform.position, 1f, 1f);
     }
     void ReturnToPos()
     {
