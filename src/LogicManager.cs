@@ -37,7 +37,7 @@ public class LogicManager : MonoBehaviour
         for (int i = 0; i < Globals.Sizes.Length; i++)
         {
             // Check if we are about to spawn "None"
-            if (i == 5)
+            if (i == (int)TombTypes.None)
             {
                 continue;
             }
