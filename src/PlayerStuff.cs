@@ -208,16 +208,16 @@ public class PlayerStuff : MonoBehaviour
         IsAttacking = true;
 
         // Turns 90° toward the facing side: -90 when facing right, 90 when facing left.
-        Vector3 TomeRotAngle = new Vector3(0, 0, (FacingDirection * -1) * 90);
-        HeldTombstone.transform.DOLocalRotate(TomeRotAngle, 0.1f).SetEase(Ease.InSine);
+        Vector3 TombRotAngle = new Vector3(0, 0, (FacingDirection * -1) * 90);
+        HeldTombstone.transform.DOLocalRotate(TombRotAngle, 0.1f).SetEase(Ease.InSine);
 
         float heldUpward = HeldItemHeight * 0.1f;
         // The swing ends on the opposite side at twice HeldItemXDist and a tenth of the height.
         float heldForward = HeldItemXDist * -2f;
-        Vector3 TomeRotPos = (Vector3.up * heldUpward) +
+        Vector3 TombRotPos = (Vector3.up * heldUpward) +
             ((Vector3.right * heldForward) * FacingDirection) + (Vector3.forward*-1);
         // Hits are checked only when the forward swing finishes, at the tombstone position then.
-        HeldTombstone.transform.DOLocalMove(TomeRotPos, 0.1f).SetEase(Ease.InBack).OnComplete(ReturnFromAttack);
+        HeldTombstone.transform.DOLocalMove(TombRotPos, 0.1f).SetEase(Ease.InBack).OnComplete(ReturnFromAttack);
 
         EventRouter.Publish(Globals.Events.PlaySoundEffect,
             SoundEffects.SwingTombstone, transform.position, 1f, 1f);

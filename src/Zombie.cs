@@ -120,10 +120,10 @@ public class Zombie : MonoBehaviour
         if (Vector3.Distance(transform.position, ClosestPlayer.transform.position) > RunRange) return;
         Vector3 ChaseDir = ClosestPlayer.transform.position - transform.position;
         ChaseDir.y = 0;
-        Vector3 ChasetForce = ChaseDir.normalized * RunSpeed;
+        Vector3 ChaseForce = ChaseDir.normalized * RunSpeed;
         // Added on every physics step, so the top speed is set by the balance with the damping
         // above, not by RunSpeed alone.
-        RB.velocity += ChasetForce;
+        RB.velocity += ChaseForce;
     }
     bool IsHopping;
     IEnumerator HopAtPlayer()
